@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class RemoteBombManager : MonoBehaviour {
+
+	[HideInInspector]
+	public Movement	 Player;
+
+	public int BombRange = 1;
+	
+	public GameObject BombPrefab;
+	
+	[HideInInspector]
+	public Transform MyTransform;
+
+	[HideInInspector]
+	public LevelManager	Manager;
+
+    public static bool BombExists = false;
+	void Awake()
+	{
+		Manager = FindObjectOfType(typeof(LevelManager)) as LevelManager;
+		Player = FindObjectOfType(typeof(Movement)) as Movement;
+		MyTransform = gameObject.transform;
+	}
+
+	void Start()
+	{
+	}
+
+	/// <summary>
+	/// Needs a Movement on this GameObject. The bomb's cell comes from PlayerBlock and its position
+	/// from this transform.
+	/// </summary>
+	public void SpawnRemoteBomb()
+	{
+		Movement Controller = gameObject.GetComponent<Movement>();
+		Vector2 pos = new Vector2(transform.position.x, transform.position.y);
+		GameObject g = (GameObject)Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);
+		RemoteBomb b = g.GetComponent<RemoteBomb>();
+		b.BlockNumber2 = Controller.PlayerBlock;
+		// Copied at spawn, so a later BombRange change leaves placed bombs alone.
+		b.Range = BombRange;
+        // 4 marks the cell as holding a bomb until RemoteBomb clears it on exploding.
+        Manager.Block[b.BlockNumber2].IsTaken = 4;
+		Manager.Block[b.BlockNumber2].Obj = g;
+	}
+
+
+}
