@@ -176,6 +176,7 @@ public class RemoteBomb : MonoBehaviour {
 		Manager.Block[BlockNumber2].IsTaken = 0;
 		Manager.Block[BlockNumber2].Obj = null;
         RemoteBombManager.BombExists = false;
+        IsRemoteBombExplode = false;
         // The bomb is hidden at once but destroyed only 2 seconds later.
         GetComponent<Renderer>().enabled = false;
 		Destroy (gameObject, 2);

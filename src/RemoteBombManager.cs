@@ -33,6 +33,12 @@ public class RemoteBombManager : MonoBehaviour {
 	/// </summary>
 	public void SpawnRemoteBomb()
 	{
+		// While a remote bomb is placed, the same button detonates it.
+		if (BombExists)
+		{
+			RemoteBomb.IsRemoteBombExplode = true;
+			return;
+		}
 		Movement Controller = gameObject.GetComponent<Movement>();
 		Vector2 pos = new Vector2(transform.position.x, transform.position.y);
 		GameObject g = (GameObject)Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);

@@ -103,6 +103,8 @@ public class UIManager : MonoBehaviour {
 		BombMan.BombingType = BombManager.BombingTypes.WaitForExplosion;
         // Static, so it is cleared here or a bomb from the last scene would still count.
         BombManager.BombExists = false;
+        RemoteBombManager.BombExists = false;
+        RemoteBomb.IsRemoteBombExplode = false;
 	}
 
 

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tests share the game's statics, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh world for one test: the example's game on its own PlayerPrefs file, with a seeded Random.
+/// </summary>
+public sealed class World : IDisposable
+{
+    public readonly StringWriter Output = new StringWriter();
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+    public Game Game;
+
+    public World(int seed = 1)
+    {
+        UnityEngine.Random.InitState(seed);
+        Restart();
+    }
+
+    /// <summary>Starts the program again on the same PlayerPrefs file.</summary>
+    public void Restart()
+    {
+        PlayerPrefs.FilePath = prefs;
+        Game = new Game(Output);
+    }
+
+    public World Run(params string[] lines)
+    {
+        foreach (var line in lines) Game.Run(line);
+        return this;
+    }
+
+    /// <summary>Loads GameScene; arrange runs after its Start, before Ready; then the level builds.</summary>
+    public World Play(Action<LevelManager> arrange = null)
+    {
+        Run("click play");
+        if (arrange != null) arrange(Level);
+        return Run("click ready", "wait 30");
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+    public LevelManager Level { get { return Find<LevelManager>(); } }
+    public Movement Player { get { return Find<Movement>(); } }
+    public UIManager UI { get { return Find<UIManager>(); } }
+    public string Printed { get { return Output.ToString(); } }
+    public string Scene { get { return Application.loadedLevelName; } }
+
+    public IEnumerable<int> Cells(Func<LevelManager.BlockVars, bool> which)
+    {
+        var level = Level;
+        return Enumerable.Range(0, level.Block.Length).Where(i => which(level.Block[i]));
+    }
+
+    /// <summary>Walks the player with the joystick along free cells (0 or 2) to the target.</summary>
+    public void WalkTo(int target)
+    {
+        var level = Level;
+        int bpr = level.BlocksPerRow;
+        var from = new Dictionary<int, int> { { Player.PlayerBlock, -1 } };
+        var queue = new Queue<int>(from.Keys);
+        while (queue.Count > 0)
+        {
+            int cell = queue.Dequeue();
+            foreach (int next in new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 })
+                if (!from.ContainsKey(next) && (level.Block[next].IsTaken == 0 || level.Block[next].IsTaken == 2))
+                {
+                    from[next] = cell;
+                    queue.Enqueue(next);
+                }
+        }
+        Assert.True(from.ContainsKey(target), "no way to cell " + target);
+        var path = new List<int>();
+        for (int c = target; from[c] != -1; c = from[c]) path.Insert(0, c);
+        foreach (int step in path)
+        {
+            int d = step - Player.PlayerBlock;
+            Run("stick " + (d == -bpr ? "up" : d == bpr ? "down" : d == 1 ? "left" : "right"), "stick release");
+            for (int i = 0; i < 300 && Player.Moving; i++) Run("wait");
+            Assert.Equal(step, Player.PlayerBlock);
+        }
+    }
+
+    public void Dispose() { File.Delete(prefs); }
+}
