@@ -57,8 +57,8 @@ public sealed class World : IDisposable
         return Enumerable.Range(0, level.Block.Length).Where(i => which(level.Block[i]));
     }
 
-    /// <summary>Walks the player with the joystick along free cells (0 or 2) to the target.</summary>
-    public void WalkTo(int target)
+    /// <summary>The cells that the player can walk to (free, coin or enemy), each with the cell before it.</summary>
+    public Dictionary<int, int> Reachable()
     {
         var level = Level;
         int bpr = level.BlocksPerRow;
@@ -74,16 +74,39 @@ public sealed class World : IDisposable
                     queue.Enqueue(next);
                 }
         }
+        return from;
+    }
+
+    /// <summary>Walks the player with the joystick, a cell at a time, to the target.</summary>
+    public void WalkTo(int target)
+    {
+        var from = Reachable();
+        int bpr = Level.BlocksPerRow;
         Assert.True(from.ContainsKey(target), "no way to cell " + target);
         var path = new List<int>();
         for (int c = target; from[c] != -1; c = from[c]) path.Insert(0, c);
+        int loads = Engine.SceneLoads;
         foreach (int step in path)
         {
             int d = step - Player.PlayerBlock;
             Run("stick " + (d == -bpr ? "up" : d == bpr ? "down" : d == 1 ? "left" : "right"), "stick release");
             for (int i = 0; i < 300 && Player.Moving; i++) Run("wait");
+            if (Engine.SceneLoads != loads) return;
             Assert.Equal(step, Player.PlayerBlock);
         }
+    }
+
+    /// <summary>Drops a bomb beside the cell, walks out of the blast and waits for it.</summary>
+    public void BlowUp(int cell)
+    {
+        int bpr = Level.BlocksPerRow;
+        var reach = Reachable();
+        WalkTo(new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 }.First(reach.ContainsKey));
+        int bomb = Player.PlayerBlock, range = Find<BombManager>().BombRange;
+        Run("key space");
+        WalkTo(Reachable().Keys.First(c => !(c / bpr == bomb / bpr && Math.Abs(c - bomb) <= range)
+                                         && !(c % bpr == bomb % bpr && Math.Abs(c - bomb) <= range * bpr)));
+        Run("wait 200");
     }
 
     public void Dispose() { File.Delete(prefs); }
