@@ -176,7 +176,9 @@ public class RemoteBomb : MonoBehaviour {
 		Manager.Block[BlockNumber2].IsTaken = 0;
 		Manager.Block[BlockNumber2].Obj = null;
         RemoteBombManager.BombExists = false;
+        // Explodes once: the flag is free for the next bomb, and this one only waits for its destroy.
         IsRemoteBombExplode = false;
+        enabled = false;
         // The bomb is hidden at once but destroyed only 2 seconds later.
         GetComponent<Renderer>().enabled = false;
 		Destroy (gameObject, 2);

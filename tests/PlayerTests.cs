@@ -4,16 +4,10 @@ using Xunit;
 
 public class PlayerTests
 {
-    static World Quiet(int seed = 1)
-    {
-        // No enemies, so nothing but the test moves the player.
-        return new World(seed).Play(level => level.Enemy[0].Amount = 0);
-    }
-
     [Fact]
     public void JoystickMovesOneCellAndWallsAndBoxesStopIt()
     {
-        using (var w = Quiet())
+        using (var w = World.Quiet())
         {
             int start = w.Player.PlayerBlock;
             float x = w.Player.transform.position.x;
@@ -40,7 +34,7 @@ public class PlayerTests
     [Fact]
     public void PowerUpUnderABlownBoxIsApplied()
     {
-        using (var w = Quiet())
+        using (var w = World.Quiet())
         {
             int cell = w.Cells(b => b.HasBonus && b.BonusObjName == "RangeBonus").Single();
             var bonus = w.Level.Block[cell].BonusObj;
@@ -61,7 +55,7 @@ public class PlayerTests
     [Fact]
     public void KeyThenDoorLoadsTheNextLevelAndSavesTheScore()
     {
-        using (var w = Quiet())
+        using (var w = World.Quiet())
         {
             int key = w.Cells(b => b.HasKey).Single(), door = w.Cells(b => b.HasDoor).Single();
             w.BlowUp(door);
@@ -80,7 +74,7 @@ public class PlayerTests
             w.WalkTo(door);
             w.Run("wait");
             Assert.Contains("sound: LevelCompleteSound", w.Printed);
-            Assert.Equal(2, w.Printed.Split('\n').Count(l => l.Trim() == "scene: GameScene"));
+            Assert.Equal(2, w.Count("scene: GameScene"));
             Assert.Equal(1, PlayerPrefs.GetInt("LevelNo"));
             Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
             Assert.Equal("LEVEL : 1", w.UI.StageCountText.text);
@@ -90,7 +84,7 @@ public class PlayerTests
     [Fact]
     public void LostLifeSendsThePlayerBackAndTheLastOneEndsTheGame()
     {
-        using (var w = Quiet())
+        using (var w = World.Quiet())
         {
             int start = w.Player.PlayerBlock;
             w.WalkTo(w.Reachable().Keys.First(c => c != start && c != start - 1 && c != start + 15));

@@ -96,17 +96,40 @@ public sealed class World : IDisposable
         }
     }
 
-    /// <summary>Drops a bomb beside the cell, walks out of the blast and waits for it.</summary>
-    public void BlowUp(int cell)
+    /// <summary>A level with no enemies, so nothing but the test moves the player.</summary>
+    public static World Quiet(int seed = 1)
+    {
+        return new World(seed).Play(level => level.Enemy[0].Amount = 0);
+    }
+
+    public void WalkBeside(int cell)
     {
         int bpr = Level.BlocksPerRow;
         var reach = Reachable();
         WalkTo(new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 }.First(reach.ContainsKey));
-        int bomb = Player.PlayerBlock, range = Find<BombManager>().BombRange;
-        Run("key space");
+    }
+
+    /// <summary>Walks to the nearest cell that the blast of a bomb on this cell does not reach.</summary>
+    public void WalkOutOfBlast(int bomb)
+    {
+        int bpr = Level.BlocksPerRow, range = Find<BombManager>().BombRange;
         WalkTo(Reachable().Keys.First(c => !(c / bpr == bomb / bpr && Math.Abs(c - bomb) <= range)
                                          && !(c % bpr == bomb % bpr && Math.Abs(c - bomb) <= range * bpr)));
+    }
+
+    /// <summary>Drops a bomb beside the cell, walks out of the blast and waits for it.</summary>
+    public void BlowUp(int cell)
+    {
+        WalkBeside(cell);
+        int bomb = Player.PlayerBlock;
+        Run("key space");
+        WalkOutOfBlast(bomb);
         Run("wait 200");
+    }
+
+    public int Count(string line)
+    {
+        return Printed.Split('\n').Count(l => l.Trim() == line);
     }
 
     public void Dispose() { File.Delete(prefs); }

@@ -119,7 +119,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup += FrameTime;
 
             foreach (var b in Behaviours())
-                if (!b.started && b.enabled && !b.destroyed)
+                if (!b.started && !b.destroyed)
                 {
                     b.started = true;
                     Send(b, "Start");
@@ -130,14 +130,15 @@ namespace UnityEngine
             {
                 fixedClock -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (var b in Behaviours()) Send(b, "FixedUpdate");
+                foreach (var b in Behaviours())
+                    if (b.started) Send(b, "FixedUpdate");
                 Physics();
             }
 
             Time.deltaTime = (float)delta;
             Time.now += delta;
             foreach (var b in Behaviours())
-                if (b.started) Send(b, "Update");
+                if (b.started && b.enabled) Send(b, "Update");
 
             foreach (var r in repeats.ToArray())
                 while (!r.owner.destroyed && r.owner.gameObject.activeInHierarchy && Time.now + Epsilon >= r.next)
@@ -170,7 +171,7 @@ namespace UnityEngine
 
         static MonoBehaviour[] Behaviours()
         {
-            return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+            return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToArray();
         }
 
         internal static void Register(GameObject g) { scene.Add(g); }
