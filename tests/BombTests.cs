@@ -10,8 +10,7 @@ public class BombTests
         using (var w = World.Quiet())
         {
             var level = w.Level;
-            int box = w.Cells(b => b.IsTaken == 1).First(c => w.Reachable().ContainsKey(c + 1));
-            w.WalkTo(box + 1);
+            int box = w.WalkBesideABox();
             int bomb = w.Player.PlayerBlock;
             w.Run("click bomb");
             Assert.Equal(4, level.Block[bomb].IsTaken);
@@ -84,8 +83,7 @@ public class BombTests
         using (var w = World.Quiet())
         {
             var level = w.Level;
-            int box = w.Cells(b => b.IsTaken == 1).First(c => w.Reachable().ContainsKey(c + 1));
-            w.WalkTo(box + 1);
+            int box = w.WalkBesideABox();
             int bomb = w.Player.PlayerBlock;
             w.Run("click remote");
             Assert.Equal(4, level.Block[bomb].IsTaken);

@@ -100,7 +100,7 @@ public class HudTests
             PlayerPrefs.SetInt("HighScore", 40);
             w.Play(level => level.Enemy[0].Amount = 0);
             Assert.Equal("Score  :  40", w.UI.ScoreText.text);
-            w.BlowUp(w.Cells(b => b.IsTaken == 1).First(c => w.Reachable().ContainsKey(c + 1)));
+            w.BlowUp(w.WalkBesideABox());
             Assert.Equal("Score  :  41", w.UI.ScoreText.text);
             Assert.Equal("41", w.UI.PausePanelScoreText.text);
         }

@@ -24,8 +24,7 @@ public class PlayerTests
             Assert.Equal(camera.MinX, camera.transform.position.x, 2);
             Assert.Equal(camera.MaxY, camera.transform.position.y, 2);
 
-            int box = w.Cells(b => b.IsTaken == 1).First(c => w.Reachable().ContainsKey(c + 1));
-            w.WalkTo(box + 1);
+            int box = w.WalkBesideABox();
             w.Run("stick right", "stick release", "wait 120");
             Assert.Equal(box + 1, w.Player.PlayerBlock);
         }

@@ -102,6 +102,14 @@ public sealed class World : IDisposable
         return new World(seed).Play(level => level.Enemy[0].Amount = 0);
     }
 
+    /// <summary>Walks to the right of a box and returns the box's cell.</summary>
+    public int WalkBesideABox()
+    {
+        int box = Cells(b => b.IsTaken == 1).First(c => Reachable().ContainsKey(c + 1));
+        WalkTo(box + 1);
+        return box;
+    }
+
     public void WalkBeside(int cell)
     {
         int bpr = Level.BlocksPerRow;
