@@ -18,14 +18,10 @@ public class Movement : MonoBehaviour
     [HideInInspector]
     public bool IsPlayerPutMultipleBombPower;
     public Button DropRemoteBombButton;
-    [HideInInspector]
-    public Vector3 NextPos;
-    [HideInInspector]
-    public Vector3 MovingAmount;
-    [HideInInspector]
-    public Transform MyTransform;
-    [HideInInspector]
-    public LevelManager Manager;
+    private Vector3 NextPos;
+    private Vector3 MovingAmount;
+    private Transform MyTransform;
+    private LevelManager Manager;
 
     private void Awake()
     {

@@ -7,10 +7,8 @@ using UnityEngine;
 public class PlayerDamage : MonoBehaviour
 {
     public int Lives = 3;
-    [HideInInspector]
-    public Movement Player;
-    [HideInInspector]
-    public LevelManager Manager;
+    private Movement Player;
+    private LevelManager Manager;
 
     private void Awake()
     {

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        const float FrameTime = 1f / 60f;
         const double Epsilon = 1e-6;
 
         static readonly List<GameObject> scene = new List<GameObject>();

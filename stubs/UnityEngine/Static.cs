@@ -27,7 +27,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)now; } }
         public static float realtimeSinceStartup { get; internal set; }
     }
 
