@@ -75,10 +75,11 @@ public class Game
         var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();
         var directions = new[] { "up", "down", "left", "right", "release" };
         int d = Array.IndexOf(directions, direction);
-        if (d < 0 || joystick == null)
+        if (d < 0) return false;
+        if (joystick == null)
         {
-            output.WriteLine(d < 0 ? Usage : "no joystick here");
-            return d >= 0;
+            output.WriteLine("no joystick here");
+            return true;
         }
         joystick.HeldDirection = new[] { new Vector3(0, 1, 0), new Vector3(0, -1, 0), new Vector3(-1, 0, 0), new Vector3(1, 0, 0), Vector3.zero }[d];
         return true;
