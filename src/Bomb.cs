@@ -168,6 +168,7 @@ public class Bomb : MonoBehaviour
 			// Only cells marked 1 are cleared, and each one adds BoxScore.
 			if (Manager.Block[ExplosionBlocks[i]].IsTaken == 1)
 			{
+				Destroy(Manager.Block[ExplosionBlocks[i]].Obj);
 				Manager.Block[ExplosionBlocks[i]].Obj = null;
 				Manager.Block[ExplosionBlocks[i]].IsTaken = 0;
 				UIManager.LevelScore += Manager.BoxScore; 

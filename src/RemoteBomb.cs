@@ -157,6 +157,7 @@ public class RemoteBomb : MonoBehaviour {
 		{
 			if (Manager.Block[ExplosionBlocks[i]].IsTaken == 1)
 			{
+				Destroy(Manager.Block[ExplosionBlocks[i]].Obj);
 				Manager.Block[ExplosionBlocks[i]].Obj = null;
 				Manager.Block[ExplosionBlocks[i]].IsTaken = 0;
 				UIManager.LevelScore += Manager.BoxScore;

@@ -11,6 +11,7 @@ public class BombTests
         {
             var level = w.Level;
             int box = w.WalkBesideABox();
+            var boxObj = level.Block[box].Obj;
             int bomb = w.Player.PlayerBlock;
             w.Run("click bomb");
             Assert.Equal(4, level.Block[bomb].IsTaken);
@@ -26,6 +27,7 @@ public class BombTests
             enemy.GetComponent<EnemyMovement>().BlockNumber = bomb;
             w.Run("wait 200");
             Assert.Equal(0, level.Block[box].IsTaken);
+            Assert.True(boxObj == null);
             Assert.Equal(0, level.Block[bomb].IsTaken);
             Assert.True(enemy == null);
             Assert.Equal(1, level.EnemiesDead);
@@ -84,6 +86,7 @@ public class BombTests
         {
             var level = w.Level;
             int box = w.WalkBesideABox();
+            var boxObj = level.Block[box].Obj;
             int bomb = w.Player.PlayerBlock;
             w.Run("click remote");
             Assert.Equal(4, level.Block[bomb].IsTaken);
@@ -93,6 +96,7 @@ public class BombTests
 
             w.Run("click remote");
             Assert.Equal(0, level.Block[box].IsTaken);
+            Assert.True(boxObj == null);
             Assert.Equal(0, level.Block[bomb].IsTaken);
             Assert.Equal(level.BoxScore, UIManager.LevelScore);
             Assert.False(RemoteBomb.IsRemoteBombExplode);
