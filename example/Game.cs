@@ -62,9 +62,8 @@ public class Game
             output.WriteLine(name + " is disabled or hidden");
         else if (widget is Toggle)
         {
-            // The settings toggle flips, and its handler gets the scene's delay of 0.5 s.
+            // The settings toggle flips; its onValueChanged calls the handler.
             ((Toggle)widget).isOn = !((Toggle)widget).isOn;
-            MenuController.instance.OpenSettingOnOff(0.5f);
         }
         else
             ((Button)widget).onClick.Invoke();

@@ -112,6 +112,8 @@ public class Scenes
 
         var settings = Make("settings", null, true, true);
         Settings = menu.setting = settings.AddComponent<Toggle>();
+        // Each change of the toggle, tapped or set by a script, calls the handler with the scene's 0.5 s.
+        Settings.onValueChanged.AddListener(on => menu.OpenSettingOnOff(0.5f));
         Taps.Add(new KeyValuePair<string, Behaviour>("settings", Settings));
         // The music, sound and information buttons sit in the settings widget and hide with it.
         var music = Tap("music", menu.MusicOnOff, settings);

@@ -93,6 +93,7 @@ public class MenuTests
             Assert.DoesNotContain("exit panel", Visible(w));
             w.Run("wait 60");
             Assert.Equal("InformationOnAnimationOff", w.Game.Scenes.Animators[2].state);
+            Assert.Equal("MusicOnAnimationOff", w.Game.Scenes.Animators[0].state);
             w.Run("key escape");
             Assert.Equal(new[] { "exit panel" }, Visible(w));
         }

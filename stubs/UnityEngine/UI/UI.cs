@@ -7,6 +7,7 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
@@ -18,6 +19,18 @@ namespace UnityEngine.Events
         {
             // An exception in a listener is logged, as Unity does.
             foreach (var call in listeners.ToArray()) Engine.Call(() => call());
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in listeners.ToArray()) Engine.Call(() => call(arg0));
         }
     }
 }
@@ -43,7 +56,20 @@ namespace UnityEngine.UI
 
     public class Toggle : Behaviour
     {
-        public bool isOn;
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        bool on;
+
+        /// <summary>A change of value, from a tap or from a script, raises onValueChanged.</summary>
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
         public bool interactable = true;
     }
 }
