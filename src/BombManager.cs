@@ -11,7 +11,7 @@ public class BombManager : MonoBehaviour
 {
 	/// <summary>
 	/// WaitForExplosion allows one bomb at a time through the shared BombExists flag. Reload spawns
-	/// whenever BombingTimer has run out, whatever is already on the field.
+	/// whenever BombingTimer has run out and the player's cell holds no bomb yet.
 	/// </summary>
 	public enum BombingTypes
 	{
@@ -69,7 +69,7 @@ public class BombManager : MonoBehaviour
 		}
 		
 		// GetKey is true while the key is held, so in Reload mode a held key drops a bomb every
-		// BombingReload seconds.
+		// BombingReload seconds on each cell the player reaches.
 		if (!Player.Moving && !Manager.GamePaused && Manager.GameReady && Input.GetKey(BombKey))
 		{
 			if (BombingType == BombingTypes.WaitForExplosion)
@@ -82,7 +82,8 @@ public class BombManager : MonoBehaviour
 			}
 			else if (BombingType == BombingTypes.Reload)
 			{
-				if (BombingTimer == 0f)
+				// A cell that already holds a bomb gets no second one.
+				if (BombingTimer == 0f && Manager.Block[Player.PlayerBlock].IsTaken != 4)
 				{
 					BombingTimer = BombingReload;
 					SpawnBomb();

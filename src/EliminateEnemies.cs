@@ -21,24 +21,23 @@ public class EliminateEnemies : MonoBehaviour
 		// a live blast is also killed.
 		if (other.gameObject.tag == "EnemyFollowPlayer")
 		{
-			if (other.gameObject.GetComponent<EnemyFollowPlayer>()){
+			// An enemy is disabled as it is killed, so score and kill counters rise once per enemy,
+			// whichever blast cell or its own explosion handler comes first.
+			if (other.gameObject.GetComponent<EnemyFollowPlayer>() && other.gameObject.GetComponent<EnemyFollowPlayer>().enabled){
 				EnemyFollowPlayer enemy2 = other.gameObject.GetComponent<EnemyFollowPlayer>();
+				enemy2.enabled = false;
 				
-				// Score is added on every call. The kill counters rise only while the block still
-				// holds an object, and since Obj is nulled below, they rise once per enemy.
 				UIManager.LevelScore += enemy2.ScoreOnKill3;
+				UIManager.KilledEnemies++;
+				Manager.EnemiesDead++;
 				
-				if (Manager.Block[enemy2.BlockNumber].Obj != null)
+				// The touched enemy is destroyed; its block is freed while it still holds it.
+				Destroy(other.gameObject);
+				if (Manager.Block[enemy2.BlockNumber].Obj == other.gameObject)
 				{
-					UIManager.KilledEnemies++;
-					Manager.EnemiesDead++;
+					Manager.Block[enemy2.BlockNumber].Obj = null;
+					Manager.Block[enemy2.BlockNumber].IsTaken = 0;
 				}
-				
-				// This destroys whatever is registered on the enemy's block, not necessarily
-				// other.gameObject.
-				Destroy(Manager.Block[enemy2.BlockNumber].Obj);
-				Manager.Block[enemy2.BlockNumber].Obj = null;
-				Manager.Block[enemy2.BlockNumber].IsTaken = 0;
 				
 				SoundManager.instance.EnemyDeathSound.Play();
 			}
@@ -49,20 +48,22 @@ public class EliminateEnemies : MonoBehaviour
 	{
 		if (other.gameObject.tag == "Enemy")
 		{
-			if (other.gameObject.GetComponent<EnemyMovement>()){
+			// Stay repeats every physics step until the deferred destroy, so only an enemy still
+			// enabled is killed and counted.
+			if (other.gameObject.GetComponent<EnemyMovement>() && other.gameObject.GetComponent<EnemyMovement>().enabled){
 				EnemyMovement enemy = other.gameObject.GetComponent<EnemyMovement>();
+				enemy.enabled = false;
 				
 				UIManager.LevelScore += enemy.ScoreOnKill;
+				UIManager.KilledEnemies++;
+				Manager.EnemiesDead++;
 				
-				if (Manager.Block[enemy.BlockNumber].Obj != null)
+				Destroy(other.gameObject);
+				if (Manager.Block[enemy.BlockNumber].Obj == other.gameObject)
 				{
-					UIManager.KilledEnemies++;
-					Manager.EnemiesDead++;
+					Manager.Block[enemy.BlockNumber].Obj = null;
+					Manager.Block[enemy.BlockNumber].IsTaken = 0;
 				}
-				
-				Destroy(Manager.Block[enemy.BlockNumber].Obj);
-				Manager.Block[enemy.BlockNumber].Obj = null;
-				Manager.Block[enemy.BlockNumber].IsTaken = 0;
 				
 				SoundManager.instance.EnemyDeathSound.Play();
 				

@@ -150,8 +150,10 @@ public class EnemyBomb : MonoBehaviour {
 
 		Manager.Block [BlockNumber].IsTaken = 0;
 		Manager.Block [BlockNumber].Obj = null;
-		// The shared flag is cleared whichever bomb set it.
+		// The shared flag is cleared unless a player bomb still ticks on its cell.
 		BombManager.BombExists = false;
+		foreach (LevelManager.BlockVars block in Manager.Block)
+			if (block.IsTaken == 4 && block.Obj && block.Obj.GetComponent<Bomb>()) BombManager.BombExists = true;
 		GetComponent<Renderer> ().enabled = false;
 		Destroy (gameObject, 2);
 	}

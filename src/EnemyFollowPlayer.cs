@@ -268,10 +268,13 @@ public class EnemyFollowPlayer : MonoBehaviour
             int rand = UnityEngine.Random.Range(0, TargetBlocks.Length);
             NextPos = Manager.Block[TargetBlocks[rand]].Pos;
 
-            // The old cell is released and the new one claimed before the move starts, so the
-            // destination reads as taken during the whole walk.
-            Manager.Block[BlockNumber].IsTaken = 0; //Block empty
-            Manager.Block[BlockNumber].Obj = null;  //no block in block
+            // The old cell is released, while it still holds this enemy, and the new one claimed
+            // before the move starts, so the destination reads as taken during the whole walk.
+            if (Manager.Block[BlockNumber].Obj == gameObject)
+            {
+                Manager.Block[BlockNumber].IsTaken = 0; //Block empty
+                Manager.Block[BlockNumber].Obj = null;  //no block in block
+            }
             FoundDirection = true;
             // Index offset of this move (plus or minus 1, or plus or minus BlocksPerRow), reused
             // to continue straight.
@@ -356,11 +359,20 @@ public class EnemyFollowPlayer : MonoBehaviour
 
 
         }
-        if (other.gameObject.CompareTag("Explosion") && Manager.GameReady == true)
+        // The enemy is disabled as it is killed, so a second blast object entering before the
+        // deferred destroy, or EliminateEnemies, counts it no more.
+        if (other.gameObject.CompareTag("Explosion") && Manager.GameReady == true && enabled)
         {
+            enabled = false;
             UIManager.LevelScore += ScoreOnKill3;
             Manager.EnemiesDead++;
             SoundManager.instance.EnemyDeathSound.Play();
+            // Its cell is freed while it still holds this enemy.
+            if (Manager.Block[BlockNumber].Obj == gameObject)
+            {
+                Manager.Block[BlockNumber].IsTaken = 0;
+                Manager.Block[BlockNumber].Obj = null;
+            }
             // Destroy takes effect at the end of the frame, so this object's position is still
             // readable for the effect spawned below. The effect copy is removed after
             // DestroyEffect.startLifetime seconds.

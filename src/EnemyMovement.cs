@@ -263,10 +263,13 @@ public class EnemyMovement : MonoBehaviour
             int rand = UnityEngine.Random.Range(0, TargetBlocks.Length);
             NextPos = Manager.Block[TargetBlocks[rand]].Pos;
 
-            // Releases the old cell and claims the new one before walking, so the destination
-            // reads as taken for the whole step.
-            Manager.Block[BlockNumber].IsTaken = 0; //Block empty
-            Manager.Block[BlockNumber].Obj = null;  //no block in block
+            // Releases the old cell, while it still holds this enemy, and claims the new one
+            // before walking, so the destination reads as taken for the whole step.
+            if (Manager.Block[BlockNumber].Obj == gameObject)
+            {
+                Manager.Block[BlockNumber].IsTaken = 0; //Block empty
+                Manager.Block[BlockNumber].Obj = null;  //no block in block
+            }
             FoundDirection = true;
             // Offset of this move (plus or minus 1, or plus or minus BlocksPerRow), reused to keep
             // going straight.
@@ -350,11 +353,20 @@ public class EnemyMovement : MonoBehaviour
 
 
         }
-        if (other.gameObject.CompareTag("Explosion") && Manager.GameReady == true)
+        // The enemy is disabled as it is killed, so a second blast object, or EliminateEnemies,
+        // counts it no more before the deferred destroy.
+        if (other.gameObject.CompareTag("Explosion") && Manager.GameReady == true && enabled)
         {
+            enabled = false;
             UIManager.LevelScore += ScoreOnKill;
             Manager.EnemiesDead++;
             SoundManager.instance.EnemyDeathSound.Play();
+            // Its cell is freed while it still holds this enemy.
+            if (Manager.Block[BlockNumber].Obj == gameObject)
+            {
+                Manager.Block[BlockNumber].IsTaken = 0;
+                Manager.Block[BlockNumber].Obj = null;
+            }
             // Destroy is applied at the end of the frame, so the position is still valid for the
             // effect below. That effect is removed after DestroyEffect.startLifetime seconds.
             Destroy(this.gameObject);

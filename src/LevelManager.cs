@@ -160,7 +160,8 @@ public class LevelManager : MonoBehaviour {
 		timercounter = FindObjectOfType (typeof(TimeCounter)) as TimeCounter;
 		MainCamera = FindObjectOfType (typeof(CameraMovement)) as CameraMovement;
 		
-		GameReady = true;
+		// FixedUpdate sets it once every box, enemy and coin of the stage is placed.
+		GameReady = false;
 
 		// Every size and position below reads this static copy of the inspector value.
 		BlockSize = Blocksize;
@@ -586,7 +587,7 @@ public class LevelManager : MonoBehaviour {
 					// Key and door go under the box just placed, and the key comes first. The else
 					// keeps one box from holding both, and the coin a bonus stage put there is
 					// removed. On a bonus stage no key is placed, but a door still can be.
-					if (KeyCreated == false && FindKey == true) {
+					if (KeyCreated == false && FindKey == true && IsBonusLevel == false) {
 					
 						if (IsBonusLevel == true) {
 						

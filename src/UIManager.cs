@@ -259,7 +259,7 @@ public class UIManager : MonoBehaviour {
         if (BombMan.BombingType == BombManager.BombingTypes.WaitForExplosion) {
             BombMan.SpawnBomb();
         }
-        else if (BombMan.BombingType == BombManager.BombingTypes.Reload && BombMan.BombingTimer == 0) {
+        else if (BombMan.BombingType == BombManager.BombingTypes.Reload && BombMan.BombingTimer == 0 && Manager.Block[Player.PlayerBlock].IsTaken != 4) {
             BombMan.BombingTimer = BombMan.BombingReload;
             BombMan.SpawnBomb();
         }

@@ -25,13 +25,23 @@ public class BombTests
             level.GamePaused = true;
             var enemy = Object.Instantiate(level.Enemy[0].EnemyOneObj, level.Block[bomb].Pos, Quaternion.identity);
             enemy.GetComponent<EnemyMovement>().BlockNumber = bomb;
+            // A follower there too, and a walker holding a free cell of the blast.
+            var follower = Object.Instantiate(level.Enemy[0].EnemyThreeObj, level.Block[bomb].Pos, Quaternion.identity);
+            follower.GetComponent<EnemyFollowPlayer>().BlockNumber = bomb;
+            int bpr = level.BlocksPerRow;
+            int free = new[] { bomb - bpr, bomb + bpr, bomb + 1 }.First(c => level.Block[c].IsTaken == 0);
+            var walker = level.Block[free].Obj = Object.Instantiate(level.Enemy[0].EnemyOneObj, level.Block[free].Pos, Quaternion.identity);
+            walker.GetComponent<EnemyMovement>().BlockNumber = free;
+            level.Block[free].IsTaken = 2;
             w.Run("wait 200");
             Assert.Equal(0, level.Block[box].IsTaken);
             Assert.True(boxObj == null);
             Assert.Equal(0, level.Block[bomb].IsTaken);
-            Assert.True(enemy == null);
-            Assert.Equal(1, level.EnemiesDead);
-            Assert.Equal(level.BoxScore + 10, UIManager.LevelScore);
+            Assert.True(enemy == null && follower == null && walker == null);
+            Assert.Equal(0, level.Block[free].IsTaken);
+            // Each kill counts once.
+            Assert.Equal(3, level.EnemiesDead);
+            Assert.Equal(level.BoxScore + 30, UIManager.LevelScore);
             Assert.True(w.UI.BombDropButton.enabled && w.UI.RemoteBombButton.enabled);
             Assert.Equal(3, World.Find<PlayerDamage>().Lives);
         }
@@ -72,8 +82,10 @@ public class BombTests
             w.Run("wait 200");
             var bombs = World.Find<BombManager>();
             bombs.BombingType = BombManager.BombingTypes.Reload;
-            w.Run("key space", "key space", "wait 60");
+            w.Run("key space", "key space", "wait 60", "key space");
             Assert.Equal(2, w.Count("sound: BombSpawnSound"));
+            // Reloaded, it drops on the next cell, not a second time on the bomb's.
+            w.WalkTo(w.Level.StartingBlock - 1);
             w.Run("key space");
             Assert.Equal(3, w.Count("sound: BombSpawnSound"));
         }

@@ -14,12 +14,14 @@ public class BuildTests
             var level = w.Level;
             // Frozen until Ready: walls and pillars stand, no box yet.
             Assert.Equal(0, Time.timeScale);
+            Assert.False(level.GameReady);
             Assert.Empty(w.Cells(b => b.IsTaken == 1));
             Assert.Equal("LEVEL : 0", w.UI.StageCountText.text);
             Assert.Equal(3, level.Block[0].IsTaken);
             Assert.Equal(3, level.Block[2 * 15 + 2].IsTaken);
 
             w.Run("click ready", "wait 120");
+            Assert.True(level.GameReady);
             Assert.Equal(15, w.Cells(b => b.IsTaken == 1 || (b.Obj != null && b.Obj.CompareTag("Box"))).Count());
             int start = level.StartingBlock;
             Assert.Equal(start, w.Player.PlayerBlock);

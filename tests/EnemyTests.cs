@@ -66,9 +66,19 @@ public class EnemyTests
             int boxes = w.Cells(b => b.IsTaken == 1).Count();
             w.Run("wait 300");
             Assert.NotNull(World.Find<EnemyBomb>());
+            // A follower held on a free cell of its blast.
+            var level = w.Level;
+            level.GamePaused = true;
+            int bomb = World.Find<EnemyBomb>().BlockNumber, bpr = level.BlocksPerRow;
+            int free = new[] { bomb - bpr, bomb + bpr, bomb + 1, bomb - 1 }.First(c => level.Block[c].IsTaken == 0);
+            var follower = level.Block[free].Obj = Object.Instantiate(level.Enemy[0].EnemyThreeObj, level.Block[free].Pos, Quaternion.identity);
+            follower.GetComponent<EnemyFollowPlayer>().BlockNumber = free;
+            level.Block[free].IsTaken = 2;
             w.Run("wait 190");
             Assert.Contains("sound: BombExplodeSound", w.Printed);
             Assert.Equal(boxes, w.Cells(b => b.IsTaken == 1).Count());
+            Assert.True(follower == null);
+            Assert.Equal(0, level.Block[free].IsTaken);
         }
     }
 

@@ -63,6 +63,7 @@ public class LevelTests
             Assert.Equal(BombManager.BombingTypes.Reload, World.Find<BombManager>().BombingType);
             var boxes = w.Cells(b => b.IsTaken == 1).ToArray();
             Assert.Empty(w.Cells(b => b.HasKey || b.HasBonus));
+            Assert.Single(w.Cells(b => b.HasDoor));
             Assert.All(boxes.Where(c => !w.Level.Block[c].HasDoor), c => Assert.True(w.Level.Block[c].CoinObj != null));
             // The drop button stays enabled on a bonus level.
             w.Run("click bomb");
