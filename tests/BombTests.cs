@@ -28,8 +28,7 @@ public class BombTests
             // A follower there too, and a walker holding a free cell of the blast.
             var follower = Object.Instantiate(level.Enemy[0].EnemyThreeObj, level.Block[bomb].Pos, Quaternion.identity);
             follower.GetComponent<EnemyFollowPlayer>().BlockNumber = bomb;
-            int bpr = level.BlocksPerRow;
-            int free = new[] { bomb - bpr, bomb + bpr, bomb + 1 }.First(c => level.Block[c].IsTaken == 0);
+            int free = World.Neighbours(bomb, level.BlocksPerRow).First(c => level.Block[c].IsTaken == 0);
             var walker = level.Block[free].Obj = Object.Instantiate(level.Enemy[0].EnemyOneObj, level.Block[free].Pos, Quaternion.identity);
             walker.GetComponent<EnemyMovement>().BlockNumber = free;
             level.Block[free].IsTaken = 2;

@@ -69,8 +69,7 @@ public class EnemyTests
             // A follower held on a free cell of its blast.
             var level = w.Level;
             level.GamePaused = true;
-            int bomb = World.Find<EnemyBomb>().BlockNumber, bpr = level.BlocksPerRow;
-            int free = new[] { bomb - bpr, bomb + bpr, bomb + 1, bomb - 1 }.First(c => level.Block[c].IsTaken == 0);
+            int free = World.Neighbours(World.Find<EnemyBomb>().BlockNumber, level.BlocksPerRow).First(c => level.Block[c].IsTaken == 0);
             var follower = level.Block[free].Obj = Object.Instantiate(level.Enemy[0].EnemyThreeObj, level.Block[free].Pos, Quaternion.identity);
             follower.GetComponent<EnemyFollowPlayer>().BlockNumber = free;
             level.Block[free].IsTaken = 2;

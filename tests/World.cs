@@ -67,7 +67,7 @@ public sealed class World : IDisposable
         while (queue.Count > 0)
         {
             int cell = queue.Dequeue();
-            foreach (int next in new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 })
+            foreach (int next in Neighbours(cell, bpr))
                 if (!from.ContainsKey(next) && (level.Block[next].IsTaken == 0 || level.Block[next].IsTaken == 2))
                 {
                     from[next] = cell;
@@ -110,11 +110,16 @@ public sealed class World : IDisposable
         return box;
     }
 
+    /// <summary>The cells above, below, left and right of the cell.</summary>
+    public static int[] Neighbours(int cell, int bpr)
+    {
+        return new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 };
+    }
+
     public void WalkBeside(int cell)
     {
-        int bpr = Level.BlocksPerRow;
         var reach = Reachable();
-        WalkTo(new[] { cell - bpr, cell + bpr, cell + 1, cell - 1 }.First(reach.ContainsKey));
+        WalkTo(Neighbours(cell, Level.BlocksPerRow).First(reach.ContainsKey));
     }
 
     /// <summary>Walks to the nearest cell that the blast of a bomb on this cell does not reach.</summary>
