@@ -74,8 +74,8 @@ public class Bomb : MonoBehaviour
 		((Button)(Player.GetComponent<Movement>().DropRemoteBombButton).GetComponent<Button>()).enabled = true;
 		Uimanager.DropBombButton.GetComponent<Button> ().enabled = true;
 		((Image)(Uimanager.BombDropButton).GetComponent<Image> ()).sprite = (Sprite)Uimanager.BombDropButtonSprite [0];
-		int direction3;
-		bool bombed3 = false;
+		int armBlock;
+		bool spreading = false;
 		
 		// The bomb's own cell is appended to whatever ExplosionBlocks already holds.
 		List<int> list = new List<int> (ExplosionBlocks);
@@ -87,75 +87,75 @@ public class Bomb : MonoBehaviour
 		// Rules for every arm: a cell marked 1 or 2 is included but ends the arm. A cell marked 3
 		// is never added, and the index stops advancing, so the arm ends before it. Example:
 		// BlocksPerRow 15, BlockNumber 47, Range 2 gives an upward arm of 32 then 17.
-		bombed3 = true;
-		direction3 = BlockNumber - Manager.BlocksPerRow;
+		spreading = true;
+		armBlock = BlockNumber - Manager.BlocksPerRow;
 		for (int j = 1; j <= Range; j++) {
-			if (bombed3) {
-								if (Manager.Block [direction3].IsTaken == 1
-										|| Manager.Block [direction3].IsTaken == 2) {
-										bombed3 = false;
+			if (spreading) {
+								if (Manager.Block [armBlock].IsTaken == 1
+										|| Manager.Block [armBlock].IsTaken == 2) {
+										spreading = false;
 								}
-								if (Manager.Block [direction3].IsTaken != 3) {
-										List<int> list2 = new List<int> (ExplosionBlocks);
-										list2.Add (direction3);
-										ExplosionBlocks = list2.ToArray ();
-										direction3 -= Manager.BlocksPerRow;
+								if (Manager.Block [armBlock].IsTaken != 3) {
+										List<int> blocks = new List<int> (ExplosionBlocks);
+										blocks.Add (armBlock);
+										ExplosionBlocks = blocks.ToArray ();
+										armBlock -= Manager.BlocksPerRow;
 								}
 						}
 			
 		}
 		
-		bombed3 = true;
-		direction3 = BlockNumber + Manager.BlocksPerRow;
+		spreading = true;
+		armBlock = BlockNumber + Manager.BlocksPerRow;
 		// This counts 0..Range-1, the same Range steps as the other arms.
 		for (int i = 0; i < Range; i++) {
-			if (bombed3) {
-								if (Manager.Block [direction3].IsTaken == 1
-										|| Manager.Block [direction3].IsTaken == 2) {
-										bombed3 = false;
+			if (spreading) {
+								if (Manager.Block [armBlock].IsTaken == 1
+										|| Manager.Block [armBlock].IsTaken == 2) {
+										spreading = false;
 								}
-								if (Manager.Block [direction3].IsTaken != 3) {
-										List<int> list2 = new List<int> (ExplosionBlocks);
-										list2.Add (direction3);
-										ExplosionBlocks = list2.ToArray ();
-										direction3 += Manager.BlocksPerRow;
+								if (Manager.Block [armBlock].IsTaken != 3) {
+										List<int> blocks = new List<int> (ExplosionBlocks);
+										blocks.Add (armBlock);
+										ExplosionBlocks = blocks.ToArray ();
+										armBlock += Manager.BlocksPerRow;
 								}
 						}
 			
 		}
 		
-		bombed3 = true;
+		spreading = true;
 		// The horizontal arms step by one on the flat index.
-		direction3 = BlockNumber - 1;
+		armBlock = BlockNumber - 1;
 		for (int j = 1; j <= Range; j++) {
-			if (bombed3) {
-								if (Manager.Block [direction3].IsTaken == 1
-										|| Manager.Block [direction3].IsTaken == 2) {
-										bombed3 = false;
+			if (spreading) {
+								if (Manager.Block [armBlock].IsTaken == 1
+										|| Manager.Block [armBlock].IsTaken == 2) {
+										spreading = false;
 								}
-								if (Manager.Block [direction3].IsTaken != 3) {
-										List<int> list2 = new List<int> (ExplosionBlocks);
-										list2.Add (direction3);
-										ExplosionBlocks = list2.ToArray ();
-										direction3--;
+								if (Manager.Block [armBlock].IsTaken != 3) {
+										List<int> blocks = new List<int> (ExplosionBlocks);
+										blocks.Add (armBlock);
+										ExplosionBlocks = blocks.ToArray ();
+										armBlock--;
 								}
 						}
 			
 		}
 		
-		bombed3 = true;
-		direction3 = BlockNumber + 1;
+		spreading = true;
+		armBlock = BlockNumber + 1;
 		for (int j = 1; j <= Range; j++) {
-			if (bombed3) {
-								if (Manager.Block [direction3].IsTaken == 1
-										|| Manager.Block [direction3].IsTaken == 2) {
-										bombed3 = false;
+			if (spreading) {
+								if (Manager.Block [armBlock].IsTaken == 1
+										|| Manager.Block [armBlock].IsTaken == 2) {
+										spreading = false;
 								}
-								if (Manager.Block [direction3].IsTaken != 3) {
-										List<int> list2 = new List<int> (ExplosionBlocks);
-										list2.Add (direction3);
-										ExplosionBlocks = list2.ToArray ();
-										direction3++;
+								if (Manager.Block [armBlock].IsTaken != 3) {
+										List<int> blocks = new List<int> (ExplosionBlocks);
+										blocks.Add (armBlock);
+										ExplosionBlocks = blocks.ToArray ();
+										armBlock++;
 								}
 						}
 			
@@ -179,12 +179,12 @@ public class Bomb : MonoBehaviour
 				Damage.TakeLife(); 
 			}
 			
-			GameObject Bomb3 = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Explosion.transform.rotation);
-			Bomb3.SetActive(true);
+			GameObject explosion = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Explosion.transform.rotation);
+			explosion.SetActive(true);
 			
-			GameObject Bomb4 = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			GameObject explodeEnemies = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
 			// The enemy-killing object is parented to the explosion, so it sits and goes with it.
-			Bomb4.transform.parent = Bomb3.transform;
+			explodeEnemies.transform.parent = explosion.transform;
 		}
 		
 		// This frees the cell that SpawnBomb marked 4.

@@ -57,8 +57,8 @@ public class EnemyBomb : MonoBehaviour {
 	}
 
 	private void Explode(){
-		int bl;
-		bool bombed;
+		int armBlock;
+		bool spreading;
 
 		List<int> list = new List<int>(ExplosionBlocks);
 		
@@ -67,70 +67,70 @@ public class EnemyBomb : MonoBehaviour {
 		ExplosionBlocks = list.ToArray();
 		// Rules for each arm: a cell marked 1 or 2 ends the arm after being included, and a cell
 		// marked 3 is never added.
-		bombed = true;
-		bl = BlockNumber - Manager.BlocksPerRow;
+		spreading = true;
+		armBlock = BlockNumber - Manager.BlocksPerRow;
 		for(int i = 1; i <= Range; i++){
-			if(bombed){
-				if(Manager.Block[bl].IsTaken == 1 || Manager.Block[bl].IsTaken == 2){
-					bombed = false;
+			if(spreading){
+				if(Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2){
+					spreading = false;
 				}
-				if(Manager.Block[bl].IsTaken != 3){
-					List<int> list2 = new List<int>(ExplosionBlocks);
-					list2.Add(bl);
-					ExplosionBlocks = list2.ToArray();
-					bl -= Manager.BlocksPerRow;
+				if(Manager.Block[armBlock].IsTaken != 3){
+					List<int> blocks = new List<int>(ExplosionBlocks);
+					blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock -= Manager.BlocksPerRow;
 				}
 			}
 			
 		}
 		
-		bombed = true;
-		bl = BlockNumber + Manager.BlocksPerRow;
+		spreading = true;
+		armBlock = BlockNumber + Manager.BlocksPerRow;
 		// This counts 0..Range-1, the same Range steps as the other arms.
 		for(int i = 0; i < Range; i++){
-			if(bombed){
-				if(Manager.Block[bl].IsTaken == 1 || Manager.Block[bl].IsTaken == 2){
-					bombed = false;
+			if(spreading){
+				if(Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2){
+					spreading = false;
 				}
-				if(Manager.Block[bl].IsTaken != 3){
-					List<int> list2 = new List<int>(ExplosionBlocks);
-					list2.Add(bl);
-					ExplosionBlocks = list2.ToArray();
-					bl += Manager.BlocksPerRow;
-				}
-			}
-			
-		}
-		
-		bombed = true;
-		bl = BlockNumber - 1;
-		for(int i = 1; i <= Range; i++){
-			if(bombed){
-				if(Manager.Block[bl].IsTaken == 1 || Manager.Block[bl].IsTaken == 2){
-					bombed = false;
-				}
-				if(Manager.Block[bl].IsTaken != 3){
-					List<int> list2 = new List<int>(ExplosionBlocks);
-					list2.Add(bl);
-					ExplosionBlocks = list2.ToArray();
-					bl--;
+				if(Manager.Block[armBlock].IsTaken != 3){
+					List<int> blocks = new List<int>(ExplosionBlocks);
+					blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock += Manager.BlocksPerRow;
 				}
 			}
 			
 		}
 		
-		bombed = true;
-		bl = BlockNumber + 1;
+		spreading = true;
+		armBlock = BlockNumber - 1;
 		for(int i = 1; i <= Range; i++){
-			if(bombed){
-				if(Manager.Block[bl].IsTaken == 1 || Manager.Block[bl].IsTaken == 2){
-					bombed = false;
+			if(spreading){
+				if(Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2){
+					spreading = false;
 				}
-				if(Manager.Block[bl].IsTaken != 3){
-					List<int> list2 = new List<int>(ExplosionBlocks);
-					list2.Add(bl);
-					ExplosionBlocks = list2.ToArray();
-					bl++;
+				if(Manager.Block[armBlock].IsTaken != 3){
+					List<int> blocks = new List<int>(ExplosionBlocks);
+					blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock--;
+				}
+			}
+			
+		}
+		
+		spreading = true;
+		armBlock = BlockNumber + 1;
+		for(int i = 1; i <= Range; i++){
+			if(spreading){
+				if(Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2){
+					spreading = false;
+				}
+				if(Manager.Block[armBlock].IsTaken != 3){
+					List<int> blocks = new List<int>(ExplosionBlocks);
+					blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock++;
 				}
 			}
 			
@@ -144,8 +144,8 @@ public class EnemyBomb : MonoBehaviour {
 						}
 			
 						// Only Explosion is spawned; ExplodeEnemies is not instantiated here.
-						GameObject Bomb3 = (GameObject)Instantiate (Explosion.gameObject, new Vector3 (Manager.Block [ExplosionBlocks [i]].Pos.x, Manager.Block [ExplosionBlocks [i]].Pos.y, 100), Quaternion.identity);
-						Bomb3.SetActive (true);
+						GameObject explosion = (GameObject)Instantiate (Explosion.gameObject, new Vector3 (Manager.Block [ExplosionBlocks [i]].Pos.x, Manager.Block [ExplosionBlocks [i]].Pos.y, 100), Quaternion.identity);
+						explosion.SetActive (true);
 				}
 
 		Manager.Block [BlockNumber].IsTaken = 0;

@@ -67,85 +67,80 @@ public class RemoteBomb : MonoBehaviour {
 	/// by row. With BlocksPerRow 13, cell 40 and Range 2 it hits 27, 14, 53, 66, 39, 38, 41 and 42.
 	/// </summary>
 	public void RemoteBombExplode() {
-		var CurrentPos = BlockNumber2 - Manager.BlocksPerRow;
-		var exists1 = false;
-        var exists2 = false;
-        var exists3 = false;
-        var exists4 = false;
+		var armBlock = BlockNumber2 - Manager.BlocksPerRow;
+		var spreadingUp = false;
+        var spreadingLeft = false;
+        var spreadingDown = false;
+        var spreadingRight = false;
         // Cells already in ExplosionBlocks are kept, and the bomb cell is added to them.
-        List<int> List = new List<int>(ExplosionBlocks);
-        List.Add(BlockNumber2);
-        ExplosionBlocks = List.ToArray();
+        List<int> list = new List<int>(ExplosionBlocks);
+        list.Add(BlockNumber2);
+        ExplosionBlocks = list.ToArray();
         // up
-		exists1 = true;
+		spreadingUp = true;
 		for (int i = 1; i <= Range; i++) {
-			var Next = CurrentPos;
-			if (exists1) {
-				if (Manager.Block[Next].IsTaken == 1 || Manager.Block[Next].IsTaken == 2) {
-                    exists1 = false;
+			if (spreadingUp) {
+				if (Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2) {
+                    spreadingUp = false;
 				}
 
-				if (Manager.Block[Next].IsTaken != 3) {
-					List<int> List3 = new List<int>(ExplosionBlocks);
-                    List3.Add(Next);
-					ExplosionBlocks = List3.ToArray();
-					CurrentPos = CurrentPos - Manager.BlocksPerRow;
+				if (Manager.Block[armBlock].IsTaken != 3) {
+					List<int> blocks = new List<int>(ExplosionBlocks);
+                    blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock = armBlock - Manager.BlocksPerRow;
 				}
 			}
 		}
 
 		// down
 
-        CurrentPos = BlockNumber2 + Manager.BlocksPerRow;
-        exists3 = true;
+        armBlock = BlockNumber2 + Manager.BlocksPerRow;
+        spreadingDown = true;
 		for (int i = 0; i < Range; i++) {
-			var Next = CurrentPos;
-            if (exists3) {
-				if (Manager.Block[Next].IsTaken == 1  || Manager.Block[Next].IsTaken == 2) {
-                    exists3 = false;
+            if (spreadingDown) {
+				if (Manager.Block[armBlock].IsTaken == 1  || Manager.Block[armBlock].IsTaken == 2) {
+                    spreadingDown = false;
 				}
-				if (Manager.Block[Next].IsTaken != 3) {
-					List<int> List4 = new List<int> (ExplosionBlocks);
-					List4.Add (Next);
-					ExplosionBlocks = List4.ToArray ();
-					CurrentPos = CurrentPos + Manager.BlocksPerRow;
+				if (Manager.Block[armBlock].IsTaken != 3) {
+					List<int> blocks = new List<int> (ExplosionBlocks);
+					blocks.Add (armBlock);
+					ExplosionBlocks = blocks.ToArray ();
+					armBlock = armBlock + Manager.BlocksPerRow;
 				}
 			}
 		}
 		// left
-		CurrentPos = BlockNumber2 - 1;
-        exists2 = true;
+		armBlock = BlockNumber2 - 1;
+        spreadingLeft = true;
 		for (int i = 1; i <= Range; i++) {
-			var Next = CurrentPos;
-			if (exists2) {
-				if (Manager.Block[Next].IsTaken == 1 || Manager.Block[Next].IsTaken == 2) {
-                    exists2 = false;
+			if (spreadingLeft) {
+				if (Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2) {
+                    spreadingLeft = false;
 				}
 
-				if (Manager.Block[Next].IsTaken != 3) {
-					List<int> List5 = new List<int>(ExplosionBlocks);
-                    List5.Add(Next);
-					ExplosionBlocks = List5.ToArray();
-					CurrentPos = CurrentPos - 1;
+				if (Manager.Block[armBlock].IsTaken != 3) {
+					List<int> blocks = new List<int>(ExplosionBlocks);
+                    blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray();
+					armBlock = armBlock - 1;
 				}
 			}
 		}
 		// right
-		CurrentPos = BlockNumber2 + 1;
-        exists4 = true;
+		armBlock = BlockNumber2 + 1;
+        spreadingRight = true;
 		for (int i = 1; i <= Range; i++) {
-			var Next = CurrentPos;
-
-			if (exists4) {
-				if (Manager.Block[Next].IsTaken == 1 || Manager.Block[Next].IsTaken == 2) {
-                    exists4 = false;
+			if (spreadingRight) {
+				if (Manager.Block[armBlock].IsTaken == 1 || Manager.Block[armBlock].IsTaken == 2) {
+                    spreadingRight = false;
 				}
 
-				if (Manager.Block[Next].IsTaken != 3) {
-					List<int> List1 = new List<int>(ExplosionBlocks);
-                    List1.Add(Next);
-					ExplosionBlocks = List1.ToArray ();
-					CurrentPos = CurrentPos + 1;
+				if (Manager.Block[armBlock].IsTaken != 3) {
+					List<int> blocks = new List<int>(ExplosionBlocks);
+                    blocks.Add(armBlock);
+					ExplosionBlocks = blocks.ToArray ();
+					armBlock = armBlock + 1;
 				}
 			}
 		}
@@ -168,10 +163,10 @@ public class RemoteBomb : MonoBehaviour {
 			}
 			// Each explosion sits at z 100, and an ExplodeEnemies object is spawned on the same
 			// cell under it.
-			GameObject BombInstance = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
-			BombInstance.SetActive(true);
-			GameObject Enemyfreeze = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
-			Enemyfreeze.transform.parent = BombInstance.transform;
+			GameObject explosion = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			explosion.SetActive(true);
+			GameObject explodeEnemies = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			explodeEnemies.transform.parent = explosion.transform;
 		}
 		// Frees the cell that SpawnRemoteBomb marked 4.
 		Manager.Block[BlockNumber2].IsTaken = 0;
