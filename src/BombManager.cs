@@ -114,13 +114,13 @@ public class BombManager : MonoBehaviour
 		gameObject.GetComponent<RemoteBombManager>().enabled = false;
 		((Button)(Player.GetComponent<Movement>().DropRemoteBombButton).GetComponent<Button>()).enabled = false;
 		
-		GameObject Bomb2 = (GameObject)Instantiate(BombPrefab, Manager.Block[m.PlayerBlock].Pos, BombPrefab.transform.rotation);
-		Bomb bomb = Bomb2.GetComponent<Bomb>();
+		GameObject bombObject = (GameObject)Instantiate(BombPrefab, Manager.Block[m.PlayerBlock].Pos, BombPrefab.transform.rotation);
+		Bomb bomb = bombObject.GetComponent<Bomb>();
 		bomb.BlockNumber = m.PlayerBlock;
 		bomb.Range = BombRange;
 		// Marking the cell 4 registers the bomb there; Bomb.Explode resets it to 0.
 		Manager.Block[bomb.BlockNumber].IsTaken = 4;
-		Manager.Block[bomb.BlockNumber].Obj = Bomb2;
+		Manager.Block[bomb.BlockNumber].Obj = bombObject;
 	}
 	
 	private IEnumerator IsSpawnBombFalse()

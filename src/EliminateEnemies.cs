@@ -24,19 +24,19 @@ public class EliminateEnemies : MonoBehaviour
 			// An enemy is disabled as it is killed, so score and kill counters rise once per enemy,
 			// whichever blast cell or its own explosion handler comes first.
 			if (other.gameObject.GetComponent<EnemyFollowPlayer>() && other.gameObject.GetComponent<EnemyFollowPlayer>().enabled){
-				EnemyFollowPlayer enemy2 = other.gameObject.GetComponent<EnemyFollowPlayer>();
-				enemy2.enabled = false;
+				EnemyFollowPlayer follower = other.gameObject.GetComponent<EnemyFollowPlayer>();
+				follower.enabled = false;
 				
-				UIManager.LevelScore += enemy2.ScoreOnKill3;
+				UIManager.LevelScore += follower.ScoreOnKill3;
 				UIManager.KilledEnemies++;
 				Manager.EnemiesDead++;
 				
 				// The touched enemy is destroyed; its block is freed while it still holds it.
 				Destroy(other.gameObject);
-				if (Manager.Block[enemy2.BlockNumber].Obj == other.gameObject)
+				if (Manager.Block[follower.BlockNumber].Obj == other.gameObject)
 				{
-					Manager.Block[enemy2.BlockNumber].Obj = null;
-					Manager.Block[enemy2.BlockNumber].IsTaken = 0;
+					Manager.Block[follower.BlockNumber].Obj = null;
+					Manager.Block[follower.BlockNumber].IsTaken = 0;
 				}
 				
 				SoundManager.instance.EnemyDeathSound.Play();

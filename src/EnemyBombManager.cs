@@ -52,13 +52,13 @@ public class EnemyBombManager : MonoBehaviour
 			
 			// The bomb is placed at the enemy's transform position, not snapped to the block
 			// position as player bombs are.
-			GameObject Bomb2 = (GameObject)Instantiate(BombPrefab, transform.position, BombPrefab.transform.rotation);
-			EnemyBomb bomb = Bomb2.GetComponent<EnemyBomb>();
+			GameObject bombObject = (GameObject)Instantiate(BombPrefab, transform.position, BombPrefab.transform.rotation);
+			EnemyBomb bomb = bombObject.GetComponent<EnemyBomb>();
 			bomb.BlockNumber = m.BlockNumber;
 			bomb.Range = BombRange;
 			// Marking the cell 4 registers the bomb there; EnemyBomb.Explode resets it to 0.
 			Manager.Block[bomb.BlockNumber].IsTaken = 4;
-			Manager.Block[bomb.BlockNumber].Obj = Bomb2;		
+			Manager.Block[bomb.BlockNumber].Obj = bombObject;		
 		}
 	}
 }

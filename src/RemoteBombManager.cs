@@ -41,14 +41,14 @@ public class RemoteBombManager : MonoBehaviour {
 		}
 		Movement Controller = gameObject.GetComponent<Movement>();
 		Vector2 pos = new Vector2(transform.position.x, transform.position.y);
-		GameObject g = (GameObject)Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);
-		RemoteBomb b = g.GetComponent<RemoteBomb>();
-		b.BlockNumber2 = Controller.PlayerBlock;
+		GameObject bombObject = (GameObject)Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);
+		RemoteBomb bomb = bombObject.GetComponent<RemoteBomb>();
+		bomb.BlockNumber2 = Controller.PlayerBlock;
 		// Copied at spawn, so a later BombRange change leaves placed bombs alone.
-		b.Range = BombRange;
+		bomb.Range = BombRange;
         // 4 marks the cell as holding a bomb until RemoteBomb clears it on exploding.
-        Manager.Block[b.BlockNumber2].IsTaken = 4;
-		Manager.Block[b.BlockNumber2].Obj = g;
+        Manager.Block[bomb.BlockNumber2].IsTaken = 4;
+		Manager.Block[bomb.BlockNumber2].Obj = bombObject;
 	}
 
 
