@@ -71,9 +71,9 @@ public class Bomb : MonoBehaviour
 	private void Explode()
 	{
 		Player.gameObject.GetComponent<RemoteBombManager>().enabled = true;
-		((Button)(Player.GetComponent<Movement>().DropRemoteBombButton).GetComponent<Button>()).enabled = true;
+		Player.GetComponent<Movement>().DropRemoteBombButton.GetComponent<Button>().enabled = true;
 		Uimanager.DropBombButton.GetComponent<Button> ().enabled = true;
-		((Image)(Uimanager.BombDropButton).GetComponent<Image> ()).sprite = (Sprite)Uimanager.BombDropButtonSprite [0];
+		Uimanager.BombDropButton.GetComponent<Image> ().sprite = Uimanager.BombDropButtonSprite [0];
 		int armBlock;
 		bool spreading = false;
 		
@@ -179,10 +179,10 @@ public class Bomb : MonoBehaviour
 				Damage.TakeLife(); 
 			}
 			
-			GameObject explosion = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Explosion.transform.rotation);
+			GameObject explosion = Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Explosion.transform.rotation);
 			explosion.SetActive(true);
 			
-			GameObject explodeEnemies = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			GameObject explodeEnemies = Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
 			// The enemy-killing object is parented to the explosion, so it sits and goes with it.
 			explodeEnemies.transform.parent = explosion.transform;
 		}

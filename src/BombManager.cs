@@ -112,9 +112,9 @@ public class BombManager : MonoBehaviour
 		// Movement and RemoteBombManager are read from this GameObject, not from the Player field.
 		Movement m = gameObject.GetComponent<Movement>();
 		gameObject.GetComponent<RemoteBombManager>().enabled = false;
-		((Button)(Player.GetComponent<Movement>().DropRemoteBombButton).GetComponent<Button>()).enabled = false;
+		Player.GetComponent<Movement>().DropRemoteBombButton.GetComponent<Button>().enabled = false;
 		
-		GameObject bombObject = (GameObject)Instantiate(BombPrefab, Manager.Block[m.PlayerBlock].Pos, BombPrefab.transform.rotation);
+		GameObject bombObject = Instantiate(BombPrefab, Manager.Block[m.PlayerBlock].Pos, BombPrefab.transform.rotation);
 		Bomb bomb = bombObject.GetComponent<Bomb>();
 		bomb.BlockNumber = m.PlayerBlock;
 		bomb.Range = BombRange;

@@ -24,7 +24,7 @@ public class CameraMovement : MonoBehaviour
 		
 		// With several Player-tagged objects the last one found wins. With none, the component is
 		// disabled so Update never runs without a target.
-		if (!(bool)Target)
+		if (!Target)
 		{
 			GameObject[] GameObjects = GameObject.FindGameObjectsWithTag("Player");
 			

@@ -49,7 +49,7 @@ public class CoinCollcetScript : MonoBehaviour
 			// DestroyObject takes effect at the end of the frame, so the position below is still
 			// valid.
 			DestroyObject (gameObject);
-			GameObject tempObj = (GameObject)Instantiate (CoinsDestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
+			GameObject tempObj = Instantiate (CoinsDestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
 			ParticleSystem effect = tempObj.GetComponent<ParticleSystem>();
 			
 			// The effect is removed after startLifetime seconds.

@@ -67,7 +67,7 @@ public class EliminateEnemies : MonoBehaviour
 				
 				SoundManager.instance.EnemyDeathSound.Play();
 				
-				GameObject tempObj = (GameObject)Instantiate (DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
+				GameObject tempObj = Instantiate (DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
 				ParticleSystem effect = tempObj.GetComponent<ParticleSystem>();
 				
 				Destroy (tempObj, DestroyEffect.startLifetime);

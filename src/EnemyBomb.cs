@@ -144,7 +144,7 @@ public class EnemyBomb : MonoBehaviour {
 						}
 			
 						// Only Explosion is spawned; ExplodeEnemies is not instantiated here.
-						GameObject explosion = (GameObject)Instantiate (Explosion.gameObject, new Vector3 (Manager.Block [ExplosionBlocks [i]].Pos.x, Manager.Block [ExplosionBlocks [i]].Pos.y, 100), Quaternion.identity);
+						GameObject explosion = Instantiate (Explosion.gameObject, new Vector3 (Manager.Block [ExplosionBlocks [i]].Pos.x, Manager.Block [ExplosionBlocks [i]].Pos.y, 100), Quaternion.identity);
 						explosion.SetActive (true);
 				}
 

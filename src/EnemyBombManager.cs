@@ -52,7 +52,7 @@ public class EnemyBombManager : MonoBehaviour
 			
 			// The bomb is placed at the enemy's transform position, not snapped to the block
 			// position as player bombs are.
-			GameObject bombObject = (GameObject)Instantiate(BombPrefab, transform.position, BombPrefab.transform.rotation);
+			GameObject bombObject = Instantiate(BombPrefab, transform.position, BombPrefab.transform.rotation);
 			EnemyBomb bomb = bombObject.GetComponent<EnemyBomb>();
 			bomb.BlockNumber = m.BlockNumber;
 			bomb.Range = BombRange;

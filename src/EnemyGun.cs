@@ -56,7 +56,7 @@ public class EnemyGun : MonoBehaviour
         GameObject target = GameObject.FindGameObjectWithTag("Player");
         if (target != null)
         {
-            GameObject bullet = (GameObject)Instantiate(EnemyBulletGo);
+            GameObject bullet = Instantiate(EnemyBulletGo);
             bullet.transform.position = transform.position;
             // Unnormalised vector from the spawn point to the player, passed to SetDirection.
             Vector2 direction = target.transform.position - bullet.transform.position;

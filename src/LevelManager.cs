@@ -299,7 +299,7 @@ public class LevelManager : MonoBehaviour {
 		{
 			if(i >= 0 && i < BlocksPerRow) // first row
 			{
-				Block[i].Obj = (GameObject)Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
+				Block[i].Obj = Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
 				Block[i].Obj.transform.localScale = new Vector3(Obstacle.transform.localScale.x*BlockSize,
 				                                                Obstacle.transform.localScale.y*BlockSize,
 				                                                Obstacle.transform.localScale.z);
@@ -307,7 +307,7 @@ public class LevelManager : MonoBehaviour {
 				continue;
 			}else if(i>=(BlocksPerRow*(Rows-1))) // last row
 			{
-				Block[i].Obj = (GameObject)Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
+				Block[i].Obj = Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
 				Block[i].Obj.transform.localScale = new Vector3(Obstacle.transform.localScale.x*BlockSize,
 				                                                Obstacle.transform.localScale.y*BlockSize,
 				                                                Obstacle.transform.localScale.z);
@@ -317,7 +317,7 @@ public class LevelManager : MonoBehaviour {
 			{
 				if(i<(BlocksPerRow*(Rows-1)))
 				{
-					Block[i].Obj = (GameObject)Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
+					Block[i].Obj = Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
 					Block[i].Obj.transform.localScale = new Vector3(Obstacle.transform.localScale.x*BlockSize,
 					                                                Obstacle.transform.localScale.y*BlockSize,
 					                                                Obstacle.transform.localScale.z);
@@ -329,7 +329,7 @@ public class LevelManager : MonoBehaviour {
 			{
 				if(i<(BlocksPerRow*(Rows-1)))
 				{	
-					Block[i].Obj = (GameObject)Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
+					Block[i].Obj = Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
 					Block[i].Obj.transform.localScale = new Vector3(Obstacle.transform.localScale.x*BlockSize,
 					                                                Obstacle.transform.localScale.y*BlockSize,
 					                                                Obstacle.transform.localScale.z);
@@ -340,7 +340,7 @@ public class LevelManager : MonoBehaviour {
 
 			}else if(i==NextObstacle) // obstacle block of the row
 			{
-				Block[i].Obj = (GameObject)Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
+				Block[i].Obj = Instantiate(Obstacle,Block[i].Pos,Quaternion.identity);
 				Block[i].Obj.transform.localScale = new Vector3(Obstacle.transform.localScale.x*BlockSize,
 				                                                Obstacle.transform.localScale.y*BlockSize,
 				                                                Obstacle.transform.localScale.z);
@@ -569,12 +569,12 @@ public class LevelManager : MonoBehaviour {
 				{
 					if ( (Block [i].HasKey == true && KeyHidden == false && Block [i].HasDoor == true && DoorHidden == false)||(Block [i].HasKey == false && Block [i].HasDoor ==false)) 
 					{
-						Block [i].Obj = (GameObject)Instantiate (Box, Block [i].Pos, Quaternion.identity);
+						Block [i].Obj = Instantiate (Box, Block [i].Pos, Quaternion.identity);
 						Block [i].Obj.transform.localScale = new Vector3 (Box.transform.localScale.x * BlockSize,
 													Box.transform.localScale.y * BlockSize,
 													Box.transform.localScale.z);
 						if (IsBonusLevel == true) {
-							Block [i].CoinObj = (GameObject)Instantiate (Coin, Block [i].Pos, Quaternion.identity);
+							Block [i].CoinObj = Instantiate (Coin, Block [i].Pos, Quaternion.identity);
 							Block [i].CoinObj.transform.localScale = new Vector3 (Coin.transform.localScale.x * BlockSize,
 													Coin.transform.localScale.y * BlockSize,
 													Coin.transform.localScale.z);
@@ -595,7 +595,7 @@ public class LevelManager : MonoBehaviour {
                         {
 							KeyCreated = true;
 							Block [i].HasKey = true;
-							Block [i].KeyObj = (GameObject)Instantiate (Key, Block [i].Pos, Key.transform.rotation);
+							Block [i].KeyObj = Instantiate (Key, Block [i].Pos, Key.transform.rotation);
 							Block [i].KeyObj.transform.localScale = new Vector3 (Key.transform.localScale.x * BlockSize,
 													Key.transform.localScale.y * BlockSize,
 													Block [i].KeyObj.transform.localScale.z);
@@ -605,7 +605,7 @@ public class LevelManager : MonoBehaviour {
 					{
 						DoorCreated = true;
 						Block [i].HasDoor = true;
-						Block [i].DoorObj = (GameObject)Instantiate (Door, Block [i].Pos, Door.transform.rotation);
+						Block [i].DoorObj = Instantiate (Door, Block [i].Pos, Door.transform.rotation);
 						Block [i].DoorObj.transform.localScale = new Vector3 (Door.transform.localScale.x * BlockSize,
 							Door.transform.localScale.y * BlockSize,
 							Block [i].DoorObj.transform.localScale.z);
@@ -628,7 +628,7 @@ public class LevelManager : MonoBehaviour {
 
 										Block [i].HasBonus = true;
 										Block [i].BonusObjName = Bonus [j].Obj.name;
-										Block [i].BonusObj = (GameObject)Instantiate (Bonus [j].Obj, Block [i].Pos, Bonus [j].Obj.transform.rotation);
+										Block [i].BonusObj = Instantiate (Bonus [j].Obj, Block [i].Pos, Bonus [j].Obj.transform.rotation);
 										Block [i].BonusObj.transform.localScale = new Vector3 (Bonus [j].Obj.transform.localScale.x * BlockSize,
 											Bonus [j].Obj.transform.localScale.y * BlockSize,
 											Block [i].BonusObj.transform.localScale.z);
@@ -682,7 +682,7 @@ public class LevelManager : MonoBehaviour {
 						// EnemyMovement. The prefab must carry the matching component, or
 						// GetComponent returns null and setting BlockNumber throws.
 						if (Enemy [0].Obj == Enemy [0].EnemyThreeObj) {
-							Block [i].Obj = (GameObject)Instantiate (Enemy [n].Obj, Block [i].Pos, Enemy [n].Obj.transform.rotation);
+							Block [i].Obj = Instantiate (Enemy [n].Obj, Block [i].Pos, Enemy [n].Obj.transform.rotation);
 							Block [i].Obj.transform.position = new Vector3 (Block [i].Obj.transform.position.x, Block [i].Obj.transform.position.y, Block [i].Obj.transform.position.z);
 							EnemyFollowPlayer enemy = Block [i].Obj.GetComponent <EnemyFollowPlayer> ();
 							enemy.BlockNumber = i;
@@ -691,7 +691,7 @@ public class LevelManager : MonoBehaviour {
 							EnemiesAmount++;
 						} else 
 						{
-							Block [i].Obj = (GameObject)Instantiate (Enemy [n].Obj, Block [i].Pos, Enemy [n].Obj.transform.rotation);
+							Block [i].Obj = Instantiate (Enemy [n].Obj, Block [i].Pos, Enemy [n].Obj.transform.rotation);
 							Block [i].Obj.transform.position = new Vector3 (Block [i].Obj.transform.position.x, Block [i].Obj.transform.position.y, Block [i].Obj.transform.position.z);
 							EnemyMovement enemy = Block [i].Obj.GetComponent <EnemyMovement> ();
 							enemy.BlockNumber = i;
@@ -729,7 +729,7 @@ public class LevelManager : MonoBehaviour {
                     {
 
                         
-                            Block[i].Obj = (GameObject)Instantiate(OtherEnemy[n].OtherEnemyObj, Block[i].Pos, OtherEnemy[n].OtherEnemyObj.transform.rotation);
+                            Block[i].Obj = Instantiate(OtherEnemy[n].OtherEnemyObj, Block[i].Pos, OtherEnemy[n].OtherEnemyObj.transform.rotation);
                             Block[i].Obj.transform.position = new Vector3(Block[i].Obj.transform.position.x, Block[i].Obj.transform.position.y, Block[i].Obj.transform.position.z);
                             EnemyMovement enemy = Block[i].Obj.GetComponent<EnemyMovement>();
                             enemy.BlockNumber = i;
@@ -765,7 +765,7 @@ public class LevelManager : MonoBehaviour {
                     if (rand == 0)
                     {
 
-                        Block[i].Obj = (GameObject)Instantiate(DoorEnemy[n].DoorEnemyObj, Block[i].Pos, DoorEnemy[n].DoorEnemyObj.transform.rotation);
+                        Block[i].Obj = Instantiate(DoorEnemy[n].DoorEnemyObj, Block[i].Pos, DoorEnemy[n].DoorEnemyObj.transform.rotation);
                         Block[i].Obj.transform.position = new Vector3(Block[i].Obj.transform.position.x, Block[i].Obj.transform.position.y, Block[i].Obj.transform.position.z);
                         EnemyMovement enemy = Block[i].Obj.GetComponent<EnemyMovement>();
                         enemy.BlockNumber = i;
@@ -808,7 +808,7 @@ public class LevelManager : MonoBehaviour {
                 if (rand == 0)
                 {
 
-                    Block[i].Obj = (GameObject)Instantiate(RandomCoins[n].CoinRandomObj, Block[i].Pos, RandomCoins[n].CoinRandomObj.transform.rotation);
+                    Block[i].Obj = Instantiate(RandomCoins[n].CoinRandomObj, Block[i].Pos, RandomCoins[n].CoinRandomObj.transform.rotation);
                     Block[i].Obj.transform.position = new Vector3(Block[i].Obj.transform.position.x, Block[i].Obj.transform.position.y, Block[i].Obj.transform.position.z);
                     Block[i].IsTaken = 2;
                     RandomCoins[n].Created = RandomCoins[n].Created + 1;

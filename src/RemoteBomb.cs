@@ -163,9 +163,9 @@ public class RemoteBomb : MonoBehaviour {
 			}
 			// Each explosion sits at z 100, and an ExplodeEnemies object is spawned on the same
 			// cell under it.
-			GameObject explosion = (GameObject)Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			GameObject explosion = Instantiate(Explosion.gameObject, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
 			explosion.SetActive(true);
-			GameObject explodeEnemies = (GameObject)Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
+			GameObject explodeEnemies = Instantiate(ExplodeEnemies, new Vector3(Manager.Block[ExplosionBlocks[i]].Pos.x, Manager.Block[ExplosionBlocks[i]].Pos.y, 100), Quaternion.identity);
 			explodeEnemies.transform.parent = explosion.transform;
 		}
 		// Frees the cell that SpawnRemoteBomb marked 4.

@@ -41,7 +41,7 @@ public class RemoteBombManager : MonoBehaviour {
 		}
 		Movement Controller = gameObject.GetComponent<Movement>();
 		Vector2 pos = new Vector2(transform.position.x, transform.position.y);
-		GameObject bombObject = (GameObject)Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);
+		GameObject bombObject = Instantiate(BombPrefab, pos, BombPrefab.transform.rotation);
 		RemoteBomb bomb = bombObject.GetComponent<RemoteBomb>();
 		bomb.BlockNumber2 = Controller.PlayerBlock;
 		// Copied at spawn, so a later BombRange change leaves placed bombs alone.
