@@ -49,11 +49,10 @@ public class CoinCollcetScript : MonoBehaviour
 			// DestroyObject takes effect at the end of the frame, so the position below is still
 			// valid.
 			DestroyObject (gameObject);
-			GameObject tempObj = Instantiate (CoinsDestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
-			ParticleSystem effect = tempObj.GetComponent<ParticleSystem>();
+			GameObject effect = Instantiate (CoinsDestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
 			
 			// The effect is removed after startLifetime seconds.
-			Destroy (tempObj, CoinsDestroyEffect.startLifetime);
+			Destroy (effect, CoinsDestroyEffect.startLifetime);
 		}
 	}
 	

@@ -67,10 +67,9 @@ public class EliminateEnemies : MonoBehaviour
 				
 				SoundManager.instance.EnemyDeathSound.Play();
 				
-				GameObject tempObj = Instantiate (DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
-				ParticleSystem effect = tempObj.GetComponent<ParticleSystem>();
+				GameObject effect = Instantiate (DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
 				
-				Destroy (tempObj, DestroyEffect.startLifetime);
+				Destroy (effect, DestroyEffect.startLifetime);
 			}
 		}
 	}

@@ -377,9 +377,8 @@ public class EnemyFollowPlayer : MonoBehaviour
             // readable for the effect spawned below. The effect copy is removed after
             // DestroyEffect.startLifetime seconds.
             Destroy(this.gameObject);
-            GameObject tempWallEffect = Instantiate(DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
-            ParticleSystem wallPS = tempWallEffect.GetComponent<ParticleSystem>();
-            Destroy(tempWallEffect, DestroyEffect.startLifetime);
+            GameObject effect = Instantiate(DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
+            Destroy(effect, DestroyEffect.startLifetime);
 
         }
         // Touching a Box makes this collider solid. A collision with an EnemyFollowPlayer-tagged

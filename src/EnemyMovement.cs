@@ -370,9 +370,8 @@ public class EnemyMovement : MonoBehaviour
             // Destroy is applied at the end of the frame, so the position is still valid for the
             // effect below. That effect is removed after DestroyEffect.startLifetime seconds.
             Destroy(this.gameObject);
-            GameObject tempWallEffect = Instantiate(DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
-            ParticleSystem wallPS = tempWallEffect.GetComponent<ParticleSystem>();
-            Destroy(tempWallEffect, DestroyEffect.startLifetime);
+            GameObject effect = Instantiate(DestroyEffect.gameObject, gameObject.transform.position, Quaternion.identity);
+            Destroy(effect, DestroyEffect.startLifetime);
         }
     }
 }
