@@ -56,9 +56,9 @@ public class TimeCounter : MonoBehaviour
         this.time += time;
 
 		// Formats as minutes : seconds, so 95 gives "01 : 35".
-		var seconds = Math.Floor (this.time / 60).ToString("00");
-		var miniSeconds = Math.Floor (this.time % 60).ToString("00");
-		timeText.text = seconds + " : " + miniSeconds;
+		var minute = Math.Floor (this.time / 60).ToString("00");
+		var second = Math.Floor (this.time % 60).ToString("00");
+		timeText.text = minute + " : " + second;
 
         UpdateColor();
     }
