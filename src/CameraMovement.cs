@@ -26,11 +26,11 @@ public class CameraMovement : MonoBehaviour
 		// disabled so Update never runs without a target.
 		if (!Target)
 		{
-			GameObject[] GameObjects = GameObject.FindGameObjectsWithTag("Player");
+			GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 			
-			if (GameObjects.Length > 0)
+			if (players.Length > 0)
 			{
-				foreach (GameObject g in GameObjects)
+				foreach (GameObject g in players)
 				{
 					Target = g;
 				}

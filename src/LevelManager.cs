@@ -210,13 +210,13 @@ public class LevelManager : MonoBehaviour {
 		NumberOfBoxes = PlayerPrefs.GetInt ("NumberOfBoxes");
 		RandomCoins[0].Amount = PlayerPrefs.GetInt ("CoinsAmount");
 		BonusLevel = PlayerPrefs.GetInt ("BonusLevel");
-		b = PlayerPrefs.GetInt ("TempLevel");
+		tempLevel = PlayerPrefs.GetInt ("TempLevel");
 
 
 		// Awake runs before Start, so this check sees TempLevel before Start advances it by 5, and
 		// both methods agree on whether this is a step level. Each step adds 4 columns to the grid
 		// and moves each camera limit 2 further out. For example, 15 columns at level 6 become 19.
-		if (GameController.instance.GetSelectedLevel() == b) 
+		if (GameController.instance.GetSelectedLevel() == tempLevel) 
 		{
 			BlocksPerRow += 4;
 
@@ -239,12 +239,12 @@ public class LevelManager : MonoBehaviour {
 
 		if(!Player)
 		{
-			GameObject[] P;
-			P = GameObject.FindGameObjectsWithTag ("Player");
-			if(P.Length !=0)
+			GameObject[] players;
+			players = GameObject.FindGameObjectsWithTag ("Player");
+			if(players.Length !=0)
 			{
 				// When several objects carry the Player tag, the last one returned is kept.
-				foreach (var item in P) 
+				foreach (var item in players) 
 				{
 					Player = item;
 				}
@@ -369,7 +369,7 @@ public class LevelManager : MonoBehaviour {
 
     private int OtherEnemyLength;
 
-    private int b;
+    private int tempLevel;
 
     void Start ()
 	{
@@ -386,12 +386,12 @@ public class LevelManager : MonoBehaviour {
 		} else if (GameController.instance.GetSelectedLevel () >= 76 && GameController.instance.GetSelectedLevel () <= 100) {
 			Enemy [0].Obj = Enemy [0].EnemyFourObj;
 		} 
-		b = PlayerPrefs.GetInt ("TempLevel");
+		tempLevel = PlayerPrefs.GetInt ("TempLevel");
 
 		// On a step level this stage gets more boxes, enemies, power-ups, coins, time and other
 		// enemies, and the new values are saved for later stages. From the base values: boxes go
 		// 15 to 20, enemies 1 to 2, coins 12 to 14, time 90 to 105.
-		if (GameController.instance.GetSelectedLevel () == b)
+		if (GameController.instance.GetSelectedLevel () == tempLevel)
 		{
 			
 			NumberOfBoxes = NumberOfBoxes + 5;
@@ -423,8 +423,8 @@ public class LevelManager : MonoBehaviour {
 			}
 
 			// Steps come every 5 levels: 6, 11, 16, 21, 26 …
-			b = b + 5;
-			PlayerPrefs.SetInt ("TempLevel" , b);
+			tempLevel = tempLevel + 5;
+			PlayerPrefs.SetInt ("TempLevel" , tempLevel);
 			PlayerPrefs.SetInt ("EnemyAmount" , Enemy [0].Amount);
 			PlayerPrefs.SetInt ("SpeedBonus" , Bonus [0].Amount);
 			PlayerPrefs.SetInt ("RangeBonus" , Bonus [1].Amount);
