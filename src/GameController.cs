@@ -58,10 +58,10 @@ public class GameController : MonoBehaviour
         // first launch.
         return PlayerPrefs.GetInt(LEVEL_STAGE);
     }
-    public void SetHighScores(int coin)
+    public void SetHighScores(int score)
     {
         // Overwrites the stored value without comparing it to the old one.
-        PlayerPrefs.SetInt(HIGHSCORE, coin);
+        PlayerPrefs.SetInt(HIGHSCORE, score);
     }
     public int GetHighScores()
     {
