@@ -14,13 +14,13 @@ public class SoundManager : MonoBehaviour
 
     void Awake()
     {
-        MakeSingleTone();
+        MakeSingleton();
     }
     /// <summary>
     /// The first instance survives scene loads. A copy created when a scene loads again is
     /// destroyed, so only one set of AudioSources ever plays.
     /// </summary>
-    void MakeSingleTone()
+    void MakeSingleton()
     {
         if (instance != null)
         {
